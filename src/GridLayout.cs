@@ -440,7 +440,7 @@ public class GridLayout : MonoBehaviour
         {
             // OpenOrCreate does not truncate, so writing a shorter grid over a longer file leaves
             // old bytes after the new data.
-            Stream stream = File.Open(path + "\\" + name + ".lvl", fileMode);
+            Stream stream = File.Open(Path.Combine(path, name + ".lvl"), fileMode);
             BinaryFormatter bf = new BinaryFormatter();
             // The stream is closed only on success; after an exception it stays open until
             // finalized.
@@ -461,7 +461,7 @@ public class GridLayout : MonoBehaviour
         gridCells = null;
         try
         {
-            Stream stream = File.Open(path + "\\" + name + ".lvl", FileMode.Open);
+            Stream stream = File.Open(Path.Combine(path, name + ".lvl"), FileMode.Open);
             BinaryFormatter bf = new BinaryFormatter();
             // The binder limits deserialization to the grid types listed below; any other type
             // name throws and the load returns false.

@@ -1,0 +1,4 @@
+public interface IEatable
+{
+    void OnEat(PlayerScore score, PlayerController cntrl);
+}

@@ -1,0 +1,5 @@
+public interface IEffect
+{
+    void EffectEffect(PlayerController player);
+    void EffectOff();
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayerScore : MonoBehaviour
+{
+    public int score;
+
+    public void IterateScore(int points)
+    {
+        score += points;
+    }
+}

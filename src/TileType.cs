@@ -1,0 +1,7 @@
+public enum TileType
+{
+    Grass,
+    Road,
+    Scenery,
+    Building
+}
