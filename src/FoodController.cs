@@ -96,9 +96,8 @@ public class FoodController : MonoBehaviour
         targetRotation = Quaternion.LookRotation(new Vector3(currentWaypoint.x, transform.position.y, currentWaypoint.y) - transform.position, new Vector3(0, 1, 0));
         lookTimer = 0f;
         startPos = new Vector2(transform.position.x, transform.position.z);
-        // Uses squared distance, so the time grows with distance squared: 4 units at speed 2 gives
-        // 8 s, and 8 units gives 32 s.
-        movementTime = (currentWaypoint - startPos).sqrMagnitude / speed;
+        // Travel time is the distance over speed: 4 units at speed 2 take 2 s.
+        movementTime = (currentWaypoint - startPos).magnitude / speed;
         movementTimer = 0f;
     }
 

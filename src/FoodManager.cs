@@ -34,9 +34,9 @@ public class FoodManager : MonoBehaviour
                 int foodType = 0;
                 if (Random.value < chanceForSpecial)
                 {
-                    // The upper bound is excluded, so special types run from index 1 to Length-3;
+                    // The upper bound is excluded, so special types run from index 1 to Length-2;
                     // the last index is reached only through the 10% roll below.
-                    foodType = Random.Range(1, foodTypes.Length - 2);
+                    foodType = Random.Range(1, foodTypes.Length - 1);
                     if (Random.value > 0.9f)
                     {
                         foodType = foodTypes.Length - 1;

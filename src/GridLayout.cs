@@ -156,13 +156,13 @@ public class GridLayout : MonoBehaviour
                         gm = TilePrefabs[3];
                         break;
                 }
+                Vector3 position = gm.transform.position;
                 if (GetWorldPosFromCellIndexes(gridCell.X, gridCell.Y, out Vector2 worldPos))
                 {
-                    // This moves the prefab asset itself, and its new position is then used for
-                    // the copy.
-                    gm.transform.position = new Vector3(worldPos.x, 0, worldPos.y);
+                    // The copy is placed on its cell; the prefab asset itself is left where it is.
+                    position = new Vector3(worldPos.x, 0, worldPos.y);
                 }
-                gameObjectsToDraw.Add(Instantiate(gm, gm.transform.position, gm.transform.rotation, DrawableObject.transform));
+                gameObjectsToDraw.Add(Instantiate(gm, position, gm.transform.rotation, DrawableObject.transform));
             }
         }
     }
@@ -440,10 +440,8 @@ public class GridLayout : MonoBehaviour
         {
             // OpenOrCreate does not truncate, so writing a shorter grid over a longer file leaves
             // old bytes after the new data.
-            Stream stream = File.Open(Path.Combine(path, name + ".lvl"), fileMode);
+            using Stream stream = File.Open(Path.Combine(path, name + ".lvl"), fileMode);
             BinaryFormatter bf = new BinaryFormatter();
-            // The stream is closed only on success; after an exception it stays open until
-            // finalized.
             bf.Serialize(stream, Grid);
             stream.Close();
         }
@@ -461,15 +459,19 @@ public class GridLayout : MonoBehaviour
         gridCells = null;
         try
         {
-            Stream stream = File.Open(Path.Combine(path, name + ".lvl"), FileMode.Open);
+            using Stream stream = File.Open(Path.Combine(path, name + ".lvl"), FileMode.Open);
             BinaryFormatter bf = new BinaryFormatter();
             // The binder limits deserialization to the grid types listed below; any other type
             // name throws and the load returns false.
             bf.Binder = new GridCellBinder();
-            // A loaded grid may have a different size than Width and Height, but indexing still
-            // uses the current Width.
             GridCell[] cells = (GridCell[])bf.Deserialize(stream);
             stream.Close();
+            // Indexing uses the current Width, so a level saved with another Width or Height is
+            // refused.
+            if (cells.Length != Width * Height || cells[cells.Length - 1].X != Width - 1 || cells[cells.Length - 1].Y != Height - 1)
+            {
+                throw new SerializationException("Level size does not match the grid: " + name);
+            }
             gridCells = cells;
         }
         catch (Exception e)

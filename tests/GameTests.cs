@@ -98,6 +98,13 @@ public class GameTests
             Assert.Equal(new[] { x, y }, food.position);
             Assert.Contains(food, foodManager.CheckFood(new[] { x, y }));
         }
+
+        // With four types, the special roll reaches index 2 (Golden here) as well as index 1.
+        foodManager.foodTypes = foodManager.foodTypes.Append(foodManager.foodTypes[0]).ToArray();
+        foodManager.chanceForSpecial = 1;
+        foodManager.foodAmount = 50;
+        Play("wait 10");
+        Assert.Contains(foodManager.food, f => f.gameObject.name == "Golden(Clone)");
     }
 
     [Fact]
@@ -175,9 +182,13 @@ public class GameTests
         {
             new BinaryFormatter().Serialize(stream, new List<int> { 1 });
         }
+        using (Stream stream = File.Create(Path.Combine(Application.dataPath, "Small.lvl")))
+        {
+            new BinaryFormatter().Serialize(stream, Enumerable.Range(0, 100).Select(i => new GridCell(i % 10, i / 10)).ToArray());
+        }
         Load(3);
         GridCell[] board = Find<GridLayout>().Grid;
-        Play("type Missing", "click Load", "type NotAGrid", "click Load");
+        Play("type Missing", "click Load", "type NotAGrid", "click Load", "type Small", "click Load");
         Assert.Same(board, Find<GridLayout>().Grid);
     }
 
