@@ -93,7 +93,7 @@ public class FoodController : MonoBehaviour
         // Waypoints are symmetric around the world origin; xRange and yRange come from FoodManager
         // as the top-right cell centre.
         currentWaypoint = new Vector2(Random.Range(-xRange, xRange), Random.Range(-yRange, yRange));
-        targetRotation = Quaternion.LookRotation(new Vector3(currentWaypoint.x, transform.position.y, currentWaypoint.y) - transform.position, new Vector3(0, 1, 0));
+        targetRotation = Quaternion.LookRotation(new Vector3(currentWaypoint.x, transform.position.y, currentWaypoint.y) - transform.position, Vector3.up);
         lookTimer = 0f;
         startPos = new Vector2(transform.position.x, transform.position.z);
         // Travel time is the distance over speed: 4 units at speed 2 take 2 s.
