@@ -224,10 +224,6 @@ public class GridLayout : MonoBehaviour
             {
                 if (Physics.Raycast(ray, out RaycastHit raycastHit, 1000, LayerMask))
                 {
-                    var gridCellSize = GetGridCellSize();
-                    var centerPos = new Vector2(transform.position.x, transform.position.z);
-                    var scale = GetScale() / 2;
-                    var lowerLeftPos = centerPos - scale;
                     Vector2 worldPosition = new Vector2(raycastHit.point.x, raycastHit.point.z);
                     GridCell gridCell = null;
                     if (GetCellIndexesFromWorldPos(worldPosition, out int x, out int y))
@@ -536,7 +532,7 @@ public class GridLayout : MonoBehaviour
     /// Does a linear search over every cell; positions outside the grid return false with X and Y
     /// set to 0.
     /// </summary>
-    public bool GetCellIndexesFromWorldPos(Vector2 WorldPos, out int X, out int Y)
+    public bool GetCellIndexesFromWorldPos(Vector2 worldPosition, out int X, out int Y)
     {
         X = Y = 0;
         bool succeded = false;
@@ -546,7 +542,6 @@ public class GridLayout : MonoBehaviour
             var centerPos = new Vector2(transform.position.x, transform.position.z);
             var scale = GetScale() / 2;
             var lowerLeftPos = centerPos - scale;
-            Vector2 worldPosition = new Vector2(WorldPos.x, WorldPos.y);
             for (int i = 0; i < Width; i++)
             {
                 for (int j = 0; j < Height; j++)
