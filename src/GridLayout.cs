@@ -183,24 +183,24 @@ public class GridLayout : MonoBehaviour
         float poziomo = 0;
         if (Input.GetKey(KeyCode.I))
         {
-            poziomo += 1;
-        }
-        if (Input.GetKey(KeyCode.K))
-        {
-            poziomo += -1;
-        }
-
-        if (Input.GetKey(KeyCode.L))
-        {
             pionowo += 1;
         }
-        if (Input.GetKey(KeyCode.J))
+        if (Input.GetKey(KeyCode.K))
         {
             pionowo += -1;
         }
 
+        if (Input.GetKey(KeyCode.L))
+        {
+            poziomo += 1;
+        }
+        if (Input.GetKey(KeyCode.J))
+        {
+            poziomo += -1;
+        }
+
         float distance = 5f;
-        Vector3 translation = new Vector3(pionowo * distance, 0, poziomo * distance);
+        Vector3 translation = new Vector3(poziomo * distance, 0, pionowo * distance);
         Camera.transform.Translate(translation);
     }
 
